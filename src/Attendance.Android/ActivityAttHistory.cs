@@ -34,6 +34,16 @@ namespace Attendance
             }
         }
 
+        //查询请求的回调：服务器答复每行一条签到记录
+        private void ProcessDATA(IAsyncResult result)
+        {
+            Util.ProcessReply(this, result, reply =>
+            {
+                items = reply.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
+                Refresh();
+            });
+        }
+
         /// <summary>
         /// 利用列表数组items生成ListView列表
         /// </summary>

@@ -58,6 +58,12 @@ namespace Attendance
             }
         }
 
+        //绑定请求的回调：显示服务器的答复
+        private void ProcessDATA(IAsyncResult result)
+        {
+            Util.ProcessReply(this, result, ShowDialog);
+        }
+
         /// <summary>
         /// 显示提示信息框
         /// </summary>

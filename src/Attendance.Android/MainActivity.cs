@@ -114,6 +114,22 @@ namespace Attendance
             txtInfo.Text = "签到成功！";
         }
 
+        //签到请求的回调：服务器答复“OK”即签到成功，否则显示服务器的出错信息
+        private void ProcessDATA(IAsyncResult result)
+        {
+            Util.ProcessReply(this, result, reply =>
+            {
+                if (reply == "OK")
+                {
+                    ShowAttSuccess();
+                }
+                else
+                {
+                    Util.ShowDialog(this, reply);
+                }
+            });
+        }
+
         protected override void OnStart()
         {
             base.OnStart();
