@@ -176,6 +176,10 @@ namespace Android.App
         public string Title { get; private set; }
         public string Message { get; private set; }
         public string PositiveButton { get; private set; }
+        /// <summary>
+        /// The screen the dialog belongs to: it closes with it.
+        /// </summary>
+        public Context Owner { get; private set; }
         EventHandler<DialogClickEventArgs> onPositive;
 
         internal void PressPositive()
@@ -214,6 +218,7 @@ namespace Android.App
 
             public AlertDialog Show()
             {
+                dialog.Owner = context;
                 context.Phone.Dialogs.Add(dialog);
                 return dialog;
             }

@@ -30,7 +30,7 @@ namespace Android.App
         public LocationManager Location { get; } = new LocationManager();
         public List<string> Toasts { get; } = new List<string>();
         /// <summary>
-        /// The dialogs on screen, the newest last.
+        /// The dialogs open, the newest last; those of the screen on top are on screen.
         /// </summary>
         public List<AlertDialog> Dialogs { get; } = new List<AlertDialog>();
         /// <summary>
@@ -80,6 +80,7 @@ namespace Android.App
                 Activity top = Current;
                 top.Pause();
                 stack.Remove(top);
+                Dialogs.RemoveAll(d => d.Owner == top);
                 Current?.Restart();
                 top.Stop();
             }
@@ -122,13 +123,13 @@ namespace Android.App
         }
 
         /// <summary>
-        /// Presses the button of the newest dialog, which closes it.
+        /// Presses the button of the newest dialog on screen, which closes it.
         /// </summary>
         public void Press()
         {
             lock (Ui)
             {
-                AlertDialog dialog = Dialogs.Last();
+                AlertDialog dialog = Dialogs.Last(d => d.Owner == Current);
                 Dialogs.Remove(dialog);
                 dialog.PressPositive();
             }
@@ -172,7 +173,7 @@ namespace Android.App
                     text.AppendLine("(toast) " + toast);
                 }
                 toastsRead = Toasts.Count;
-                foreach (AlertDialog dialog in Dialogs)
+                foreach (AlertDialog dialog in Dialogs.Where(d => d.Owner == Current))
                 {
                     text.AppendLine("[" + dialog.Title + "] " + dialog.Message + " <" + dialog.PositiveButton + ">");
                 }
