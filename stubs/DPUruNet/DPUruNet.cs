@@ -16,9 +16,7 @@ namespace DPUruNet
         public enum ResultCode
         {
             DP_SUCCESS,
-            DP_DEVICE_FAILURE,
-            DP_DEVICE_BUSY,
-            DP_INVALID_PARAMETER
+            DP_DEVICE_FAILURE
         }
 
         public enum CaptureQuality
@@ -29,8 +27,7 @@ namespace DPUruNet
 
         public enum CapturePriority
         {
-            DP_PRIORITY_COOPERATIVE,
-            DP_PRIORITY_EXCLUSIVE
+            DP_PRIORITY_COOPERATIVE
         }
 
         public enum CaptureProcessing

@@ -61,10 +61,6 @@ namespace Android.Content
         }
     }
 
-    public interface IDialogInterface
-    {
-    }
-
     public class DialogClickEventArgs : EventArgs
     {
         public int Which { get; }

@@ -61,15 +61,11 @@ namespace Android.Locations
 
     public enum Power
     {
-        Low = 1,
-        Medium = 2,
         High = 3
     }
 
     public enum Availability
     {
-        OutOfService = 0,
-        TemporarilyUnavailable = 1,
         Available = 2
     }
 
