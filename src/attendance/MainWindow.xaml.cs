@@ -103,8 +103,7 @@ namespace attendance
 
             // Settings are fetched first because refreshTimerBDD and the reader callbacks depend
             // on the api, api_connected, api_rfid and api_fingerprint flags it sets.
-            refreshSettingsBDD();
-            refreshTimerBDD();
+            timerBDD_Tick(this, EventArgs.Empty);
             // The reader is opened last, after the flags are known, so the first capture sees the
             // server's fingerprint setting.
             inicializarLector();
@@ -181,8 +180,17 @@ namespace attendance
 
         private void timerBDD_Tick(object sender, EventArgs e)
         {
-            refreshSettingsBDD();
-            refreshTimerBDD();
+            // A server that is down or answers with an error is shown on the label, and the next
+            // tick tries again.
+            try
+            {
+                refreshSettingsBDD();
+                refreshTimerBDD();
+            }
+            catch (WebException)
+            {
+                clockLabelActualizado.Text = configuracion.messageTitle_NoServerConnection;
+            }
         }
 
 
@@ -215,7 +223,10 @@ namespace attendance
                 response2 = (HttpWebResponse)request2.GetResponse();
 
                 string result2 = null;
-                result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
+                using (response2)
+                {
+                    result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
+                }
                 Employees list = JsonConvert.DeserializeObject<Employees>((result2));
 
                 this.listaEmpleadosAPI = list;
@@ -257,7 +268,10 @@ namespace attendance
             response2 = (HttpWebResponse)request2.GetResponse();
 
             string result2 = null;
-            result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
+            using (response2)
+            {
+                result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
+            }
             SettingsAPI list = JsonConvert.DeserializeObject<SettingsAPI>((result2));
             // Only the first settings entry is used. If the server sends none, a fresh
             // ResultSettingsAPI takes its place.
@@ -397,7 +411,10 @@ namespace attendance
                     response2 = (HttpWebResponse)request2.GetResponse();
 
                     string result2 = null;
-                    result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
+                    using (response2)
+                    {
+                        result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
+                    }
                     Employees list = JsonConvert.DeserializeObject<Employees>((result2));
                     result = true;
 
@@ -642,7 +659,14 @@ namespace attendance
                 {
                     if (api_rfid)
                     {
-                        registrarEntradaSalida(clockTxtID.Text, entrada ? "timein" : "timeout", "", "");
+                        try
+                        {
+                            registrarEntradaSalida(clockTxtID.Text, entrada ? "timein" : "timeout", "", "");
+                        }
+                        catch (WebException)
+                        {
+                            MessageBox.Show(configuracion.messageDescription_NoConnection, configuracion.messageTitle_NoConnection, MessageBoxButton.OK, MessageBoxImage.Error);
+                        }
                     }
                     else
                     {
@@ -811,7 +835,10 @@ namespace attendance
             response2 = (HttpWebResponse)request2.GetResponse();
 
             string result2 = null;
-            result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
+            using (response2)
+            {
+                result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
+            }
             fingerprintResponse list = JsonConvert.DeserializeObject<fingerprintResponse>((result2));
             if (!list.error)
             {
@@ -961,7 +988,10 @@ namespace attendance
             response2 = (HttpWebResponse)request2.GetResponse();
             
             string result2 = null;
-            result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
+            using (response2)
+            {
+                result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
+            }
             respuesta = JsonConvert.DeserializeObject<attendanceResponse>((result2));
             mensajeAbierto = true;
         }
