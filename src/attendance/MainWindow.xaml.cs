@@ -48,9 +48,9 @@ namespace attendance
         Fmd firstFinger = null;
         Fmd secondFinger = null;
         /// <summary>
-        /// Top of the comparison score scale, equal to int.MaxValue.
+        /// Top of the comparison score scale.
         /// </summary>
-        const int PROBABILITY_ONE = 0x7fffffff;
+        const int PROBABILITY_ONE = int.MaxValue;
         private bool encontrado;
         IList<Employee> listaEmpleadosLocal = null;
         Employees listaEmpleadosAPI = null;
@@ -202,14 +202,13 @@ namespace attendance
             if (api)
             {
                 cargarBaseDatos();
-                string url2 = string.Format(url+"/api/getEmployees");
+                string url2 = url + "/api/getEmployees";
 
                 getEmployees request = new getEmployees();
                 request.api_token = api_token;
                 var payload2 = JsonConvert.SerializeObject(request);
-                var data = Encoding.ASCII.GetBytes(payload2);
 
-                var request2 = (WebRequest)WebRequest.Create(url2);
+                var request2 = WebRequest.Create(url2);
                 request2.Method = "POST";
                 request2.ContentType = "application/json";
 
@@ -218,18 +217,14 @@ namespace attendance
                     streamWriter.Write(payload2);
                 }
 
-                HttpWebResponse response2 = null;
-
-                response2 = (HttpWebResponse)request2.GetResponse();
+                HttpWebResponse response2 = (HttpWebResponse)request2.GetResponse();
 
                 string result2 = null;
                 using (response2)
                 {
                     result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
                 }
-                Employees list = JsonConvert.DeserializeObject<Employees>((result2));
-
-                this.listaEmpleadosAPI = list;
+                this.listaEmpleadosAPI = JsonConvert.DeserializeObject<Employees>(result2);
                 checkCambiosBDDLocal();
             }
             else
@@ -247,14 +242,13 @@ namespace attendance
 
         public void refreshSettingsBDD()
         {
-            string url = string.Format(this.url+"/api/getSettings");
+            string url = this.url + "/api/getSettings";
 
             getEmployees request = new getEmployees();
             request.api_token = api_token;
             var payload = JsonConvert.SerializeObject(request);
-            var data = Encoding.ASCII.GetBytes(payload);
 
-            var request2 = (WebRequest)WebRequest.Create(url);
+            var request2 = WebRequest.Create(url);
             request2.Method = "POST";
             request2.ContentType = "application/json";
 
@@ -263,26 +257,23 @@ namespace attendance
                 streamWriter.Write(payload);
             }
 
-            HttpWebResponse response2 = null;
-
-            response2 = (HttpWebResponse)request2.GetResponse();
+            HttpWebResponse response2 = (HttpWebResponse)request2.GetResponse();
 
             string result2 = null;
             using (response2)
             {
                 result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
             }
-            SettingsAPI list = JsonConvert.DeserializeObject<SettingsAPI>((result2));
+            SettingsAPI respuestaSettings = JsonConvert.DeserializeObject<SettingsAPI>(result2);
             // Only the first settings entry is used. If the server sends none, a fresh
             // ResultSettingsAPI takes its place.
-            if(list.result.settings != null)
+            if(respuestaSettings.result.settings != null)
             {
-                configuracion = list.result.settings[0];
+                configuracion = respuestaSettings.result.settings[0];
             }
             else
             {
-                ResultSettingsAPI result = new ResultSettingsAPI();
-                configuracion = result;
+                configuracion = new ResultSettingsAPI();
             }
             // These copied flags are the ones the rest of the window checks. configuracion
             // supplies only texts and time offsets.
@@ -304,7 +295,7 @@ namespace attendance
             // within a day. For example, server 10:30:00 and local 10:28:00 give +00:02:00, which
             // each tick adds to the displayed time.
             configuracion.diferencia = date2.Subtract(date1);
-            var date3 = Convert.ToDateTime(DateTime.Now);
+            var date3 = DateTime.Now;
             var date4 = Convert.ToDateTime(configuracion.date);
             // Server date minus the full local timestamp. Only the whole-day part (.Days,
             // truncated toward zero) is used later, so a gap of -15 hours gives 0 days.
@@ -390,14 +381,13 @@ namespace attendance
                         bd.Close();
                     }
 
-                    string url2 = string.Format(url+ "/api/getEmployees");
+                    string url2 = url + "/api/getEmployees";
 
                     getEmployees request = new getEmployees();
                     request.api_token = api_token;
                     var payload2 = JsonConvert.SerializeObject(request);
-                    var data = Encoding.ASCII.GetBytes(payload2);
 
-                    var request2 = (WebRequest)WebRequest.Create(url2);
+                    var request2 = WebRequest.Create(url2);
                     request2.Method = "POST";
                     request2.ContentType = "application/json";
 
@@ -406,16 +396,15 @@ namespace attendance
                         streamWriter.Write(payload2);
                     }
 
-                    HttpWebResponse response2 = null;
-
-                    response2 = (HttpWebResponse)request2.GetResponse();
+                    HttpWebResponse response2 = (HttpWebResponse)request2.GetResponse();
 
                     string result2 = null;
                     using (response2)
                     {
                         result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
                     }
-                    Employees list = JsonConvert.DeserializeObject<Employees>((result2));
+                    // A reply that is not a staff list in JSON throws, and the pair counts as failed.
+                    JsonConvert.DeserializeObject<Employees>(result2);
                     result = true;
 
                 }
@@ -747,8 +736,7 @@ namespace attendance
                                         // employees can only clock in by ID.
                                         if (xmlFid != "")
                                         {
-                                            string xmlValue = xmlFid;
-                                            DPUruNet.Fid dataLeido = DPUruNet.Fid.DeserializeXml(xmlValue);
+                                            DPUruNet.Fid dataLeido = DPUruNet.Fid.DeserializeXml(xmlFid);
                                             resultConversion = FeatureExtraction.CreateFmdFromFid(dataLeido, Constants.Formats.Fmd.ANSI);
                                             firstFinger = resultConversion.Data;
                                             CompareResult compare = Comparison.Compare(firstFinger, 0, secondFinger, 0);
@@ -812,16 +800,15 @@ namespace attendance
         }
         public void guardarFingerprint(string huella)
         {
-            string url2 = string.Format(url+"/api/registerFingerprint");
+            string url2 = url + "/api/registerFingerprint";
 
             fingerprintData request = new fingerprintData();
             request.employeeId = this.fingerprint.idUsuario;
             request.fingerprint = huella;
             request.api_token = api_token;
             var payload2 = JsonConvert.SerializeObject(request);
-            var data = Encoding.ASCII.GetBytes(payload2);
 
-            var request2 = (WebRequest)WebRequest.Create(url2);
+            var request2 = WebRequest.Create(url2);
             request2.Method = "POST";
             request2.ContentType = "application/json";
 
@@ -830,17 +817,15 @@ namespace attendance
                 streamWriter.Write(payload2);
             }
 
-            HttpWebResponse response2 = null;
-
-            response2 = (HttpWebResponse)request2.GetResponse();
+            HttpWebResponse response2 = (HttpWebResponse)request2.GetResponse();
 
             string result2 = null;
             using (response2)
             {
                 result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
             }
-            fingerprintResponse list = JsonConvert.DeserializeObject<fingerprintResponse>((result2));
-            if (!list.error)
+            fingerprintResponse respuestaHuella = JsonConvert.DeserializeObject<fingerprintResponse>(result2);
+            if (!respuestaHuella.error)
             {
                 // This runs from the reader's capture callback, so closing the window goes through
                 // the Dispatcher. Clearing the field switches OnCaptured back to identification.
@@ -883,9 +868,8 @@ namespace attendance
 
         public bool abrirLector()
         {
-            DPUruNet.Constants.ResultCode result = DPUruNet.Constants.ResultCode.DP_DEVICE_FAILURE;
             // Cooperative priority lets other applications share the reader.
-            result = lectorSeleccionado.Open(Constants.CapturePriority.DP_PRIORITY_COOPERATIVE);
+            Constants.ResultCode result = lectorSeleccionado.Open(Constants.CapturePriority.DP_PRIORITY_COOPERATIVE);
             if (result != Constants.ResultCode.DP_SUCCESS)
             {
                 MessageBox.Show("Error " + result);
@@ -943,11 +927,11 @@ namespace attendance
                 throw new Exception("" + readerStatusResult);
             }
 
-            if ((lectorSeleccionado.Status.Status == Constants.ReaderStatuses.DP_STATUS_BUSY))
+            if (lectorSeleccionado.Status.Status == Constants.ReaderStatuses.DP_STATUS_BUSY)
             {
                 Thread.Sleep(50);
             }
-            else if ((lectorSeleccionado.Status.Status == Constants.ReaderStatuses.DP_STATUS_NEED_CALIBRATION))
+            else if (lectorSeleccionado.Status.Status == Constants.ReaderStatuses.DP_STATUS_NEED_CALIBRATION)
             {
                 lectorSeleccionado.Calibrate();
             }
@@ -963,7 +947,7 @@ namespace attendance
         public void registrarEntradaSalida(string idUsuario, string type, string clockin_comment, string ip)
         {
 
-            string url = string.Format(this.url+"/api/registerAttendance");
+            string url = this.url + "/api/registerAttendance";
 
             attendanceData request=new attendanceData();
             request.idno = idUsuario;
@@ -972,9 +956,8 @@ namespace attendance
             request.ip = ip;
             request.api_token = api_token;
             var payload = JsonConvert.SerializeObject(request);
-            var data = Encoding.ASCII.GetBytes(payload);
 
-            var request2 = (WebRequest)WebRequest.Create(url);
+            var request2 = WebRequest.Create(url);
             request2.Method = "POST";
             request2.ContentType = "application/json";
 
@@ -983,16 +966,14 @@ namespace attendance
                 streamWriter.Write(payload);
             }
 
-            HttpWebResponse response2 = null;
-
-            response2 = (HttpWebResponse)request2.GetResponse();
+            HttpWebResponse response2 = (HttpWebResponse)request2.GetResponse();
             
             string result2 = null;
             using (response2)
             {
                 result2 = new StreamReader(response2.GetResponseStream()).ReadToEnd();
             }
-            respuesta = JsonConvert.DeserializeObject<attendanceResponse>((result2));
+            respuesta = JsonConvert.DeserializeObject<attendanceResponse>(result2);
             mensajeAbierto = true;
         }
 
