@@ -16,7 +16,7 @@ namespace attendance {
         private string Type = "";
         private string Time = "";
         private string Lastname = "";
-        private string Firstsname = "";
+        private string Firstname = "";
         private string Mi = "";
         private string Timeout = "";
         private string Totalhours = "";
@@ -38,10 +38,7 @@ namespace attendance {
         public string type { get=>Type; set =>Type=value; }
         public string time { get=>Time; set =>Time=value; }
         public string lastname { get=> Lastname; set => Lastname=value; }
-        /// <summary>
-        /// firstname is backed by Firstsname; rename both together if either changes.
-        /// </summary>
-        public string firstname { get=>Firstsname; set =>Firstsname=value; }
+        public string firstname { get=>Firstname; set =>Firstname=value; }
         public string mi { get=>Mi; set =>Mi=value; }
         public string timeout { get=>Timeout; set =>Timeout=value; }
         public string totalhours { get=>Totalhours; set =>Totalhours=value; }

@@ -1,10 +1,10 @@
 namespace attendance {
     public class fingerprintResponse
     {
+        public string message { get; set; }
         /// <summary>
         /// error is a bool here, but a string in attendanceResponse.
         /// </summary>
-        public string message { get; set; }
         public bool error { get; set; }
     }
 }
