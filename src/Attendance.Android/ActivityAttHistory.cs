@@ -13,14 +13,14 @@ namespace Attendance
     {
         string[] items;//ListView列表内容数组
 
-        string _phonoIDNo = "";
+        string _phoneIDNo = "";
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
-            _phonoIDNo = this.Intent.GetStringExtra("PhoneIDNo");
+            _phoneIDNo = this.Intent.GetStringExtra("PhoneIDNo");
 
             //OP:操作(查询)SEL,PhoneIDNo:手机号
-            string uri = "http://checkin.example:8080/ATT.aspx?OP=SEL&PhoneIDNo=" + _phonoIDNo;
+            string uri = "http://checkin.example:8080/ATT.aspx?OP=SEL&PhoneIDNo=" + _phoneIDNo;
 
             try
             {

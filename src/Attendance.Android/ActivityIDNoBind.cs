@@ -15,16 +15,16 @@ namespace Attendance
         EditText _editTxtPersonIDNo;//身份证号EditText
         Button _btnSaveBind;//保存绑定信息Button
 
-        string _phonoIDNo = "";
+        string _phoneIDNo = "";
         protected override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.IDNoBind);
-            _phonoIDNo = this.Intent.GetStringExtra("PhoneIDNo");
+            _phoneIDNo = this.Intent.GetStringExtra("PhoneIDNo");
 
             //绑定控件
             _editTxtPhoneIDNo = FindViewById<EditText>(Resource.Id.editTextPhoneIDNo);
-            _editTxtPhoneIDNo.Text = _phonoIDNo;
+            _editTxtPhoneIDNo.Text = _phoneIDNo;
             _editTxtPhoneIDNo.Enabled = false;
             _editTxtPersonIDNo = FindViewById<EditText>(Resource.Id.editTextPersonIDNo);
             _editTxtPersonIDNo.RequestFocus();
@@ -44,7 +44,7 @@ namespace Attendance
 
             //OP:操作,PhoneIDNo:手机号,PersonIDNo:大学生信息系统学号(大学生身份证号码)
             string _PersonIDNo = _editTxtPersonIDNo.Text.Trim();
-            string uri = "http://checkin.example:8080/ATT.aspx?OP=BIND&PhoneIDNo=" + _phonoIDNo + "&PersonIDNo=" + _PersonIDNo;
+            string uri = "http://checkin.example:8080/ATT.aspx?OP=BIND&PhoneIDNo=" + _phoneIDNo + "&PersonIDNo=" + _PersonIDNo;
 
             try
             {

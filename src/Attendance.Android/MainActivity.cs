@@ -150,7 +150,7 @@ namespace Attendance
             criteria.Accuracy = Accuracy.Coarse;
             criteria.PowerRequirement = Power.High;
             string locationProvider = locMgr.GetBestProvider(criteria, true);
-            Log.Debug(tag, "Starting location updates with " + locationProvider.ToString());
+            Log.Debug(tag, "Starting location updates with " + locationProvider);
             locMgr.RequestLocationUpdates(locationProvider, 2000L, 1f, this);
         }
 
@@ -173,7 +173,7 @@ namespace Attendance
             Log.Debug(tag, "Location changed");
             txtLatitude.Text = "纬度：" + location.Latitude.ToString();
             txtLongitude.Text = "经度：" + location.Longitude.ToString();
-            txtProvider.Text = "定位模式：" + location.Provider.ToString();//定位方式
+            txtProvider.Text = "定位模式：" + location.Provider;//定位方式
 
             //判断当前定位，显示在校期间所在的教学楼
             TextView txtJ2J3 = FindViewById<TextView>(Resource.Id.txtJ2J3);

@@ -4,7 +4,7 @@ namespace Attendance {
 	
 	
 	/// <summary>
-	///  Máy bồi tạo tài nguyên lớp  
+	///  生成的资源类
 	/// </summary>
 	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource {
